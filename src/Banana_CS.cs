@@ -1,0 +1,68 @@
+using UnityEngine;
+
+/// <summary>
+/// Spinning pickup. On player contact it plays the collect effect and updates the coin counter.
+/// </summary>
+public class Banana_CS : MonoBehaviour
+{
+		// cache my transform for faster performance (recommended by Unity docs)
+		Transform _cacheTransform;
+		
+		Vector3 gearRotation;
+		
+		public float rotation_speed = 50.0f;
+		
+		public Transform coinGetPrefab;
+		
+		public int coin_val = 1;
+	// Use this for initialization
+	void Start ()
+	{
+			gearRotation = new Vector3(0.0f,rotation_speed,0.0f);
+			_cacheTransform = this.transform;
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+			// Turns about local Y at rotation_speed degrees per second, 50 by default.
+			_cacheTransform.localEulerAngles = _cacheTransform.localEulerAngles + gearRotation * Time.deltaTime;
+	}
+	
+	void OnTriggerEnter(Collider other)
+	{
+			if(other.gameObject.CompareTag("Player"))
+			{
+					Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+					Vector3 expl_position = transform.position;
+					
+					Transform coin_g = Instantiate(coinGetPrefab, expl_position, expl_rot) as Transform;
+					coin_g.gameObject.SetActive(true);
+					
+					// Needs objects named "CoinsCounter" and "Coins" in the scene, or the next
+					// lookup fails.
+					GameObject CoinsCounter = GameObject.Find("CoinsCounter");
+					
+					CoinsCounter_CS coin_counter = CoinsCounter.GetComponent<CoinsCounter_CS>();
+					coin_counter.GetCoin();
+					
+					
+					GameObject Coins = GameObject.Find("Coins");
+					
+					
+					int children = Coins.transform.childCount;
+    				if (children <= 1)
+					{
+        				//last coin
+					}
+
+					// Both calls read the same child count, since nothing is destroyed between
+					// them, so both show the same number.
+					coin_counter.GetCoin();
+					
+					
+					
+					Destroy(this.gameObject);
+			}
+	}
+}
