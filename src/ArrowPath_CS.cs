@@ -27,27 +27,26 @@ public class ArrowPath_CS : MonoBehaviour
 	{
 			if(fade_start)
 			{
+					// alpha_val steps once per frame; the loop only writes the colour.
+					alpha_val += alpha_in_step*Time.deltaTime;
+					if(alpha_val >= fade_normal_val)
+					{
+							alpha_val = fade_normal_val;
+							fade_start = false;
+					}
 					for(int i = 0; i < renderers.Length; i++)
 					{
-							// alpha_val is shared and advances once per renderer each frame. With
-							// 3 renderers the fade-in runs 3 times as fast.
-							alpha_val += alpha_in_step*Time.deltaTime;
-							if(alpha_val >= fade_normal_val)
-							{
-									alpha_val = fade_normal_val;
-									fade_start = false;
-							}
 							renderers[i].material.color = new Color(1.0f, 1.0f, 1.0f, alpha_val);
 					}
 			}
 			
 			if(fade)
 			{
+					// Alpha is not clamped here. The fade keeps going until Point_End
+					// destroys the object.
+					alpha_val -= alpha_step*Time.deltaTime;
 					for(int i = 0; i < renderers.Length; i++)
 					{
-							// Alpha is not clamped here. The fade keeps going until Point_End
-							// destroys the object.
-							alpha_val -= alpha_step*Time.deltaTime;
 							renderers[i].material.color = new Color(1.0f, 1.0f, 1.0f, alpha_val);
 					}
 			}

@@ -56,9 +56,6 @@ public class Banana_CS : MonoBehaviour
         				//last coin
 					}
 
-					// Both calls read the same child count, since nothing is destroyed between
-					// them, so both show the same number.
-					coin_counter.GetCoin();
 					
 					
 					

@@ -24,11 +24,11 @@ public class Button_Jump_CS : MonoBehaviour
 		
 		void OnPress (bool isDown)
 		{
-				// Jumps on touch down only; does nothing if Player or its Player_CS is missing.
+				// Jumps on touch down only; does nothing if Player or its Player_3D_CS is missing.
 				if (isDown) {
 						GameObject target_object = GameObject.Find ("Player");
 						if (target_object) {
-								Player_CS play_CS = target_object.GetComponent<Player_CS>();
+								Player_3D_CS play_CS = target_object.GetComponent<Player_3D_CS>();
 								if (play_CS) {
 										play_CS.Jump ();
 								}

@@ -53,8 +53,6 @@ public class Coin_3D_CS : MonoBehaviour
 			
 			int children = Coins.transform.childCount;
 				
-			// Both counter calls read the same child count, so both show the same number.
-			coin_counter.GetCoin();
 			Destroy(this.gameObject);
 	}
 	
@@ -96,8 +94,6 @@ public class Coin_3D_CS : MonoBehaviour
         				//last coin
 					}
 
-					// Both counter calls read the same child count, so both show the same number.
-					coin_counter.GetCoin();
 					
 					
 					

@@ -49,8 +49,6 @@ public class Coin_3D_Treasure_CS : MonoBehaviour
 			
 			int children = Coins.transform.childCount;
 				
-			// Both counter calls read the same child count, so both show the same number.
-			coin_counter.GetCoin();
 			Destroy(this.gameObject);
 	}
 }

@@ -360,7 +360,7 @@ public class Player_3D_CS : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Spawns bullet_1 at the muzzle without setting its velocity, adds a muzzle flash, and
+	/// Spawns bullet_1 at the muzzle with half the tank's velocity, adds a muzzle flash, and
 	/// requires energy_actual above 0.
 	/// </summary>
 	public void Fire_1(){
@@ -372,6 +372,7 @@ public class Player_3D_CS : MonoBehaviour {
 			bullet = (Rigidbody)Instantiate(bullet_1, cannon_start.position, cannon_start.rotation);
 			
 			Transform body = transform.FindChild("Body");
+			bullet.velocity = body.rigidbody.velocity * 0.5f;
 		
 			ShotExpl();
 			

@@ -18,7 +18,8 @@ public class Sounds_CS : MonoBehaviour{
 			// Ensure that there's only 1 and that it stays in memory
 			if (instance != null && instance != this) //already exist
 			{
-		
+				Destroy (gameObject);
+				return;
 			}
 				else //first one ever
 				{

@@ -1,8 +1,8 @@
 /*
  * Splash loader. On Android, OnGUI checks for the main expansion OBB file and sets expansion_ok if
  * it exists. Otherwise it starts the Play download and a coroutine that polls until the file
- * appears and then loads it as an asset bundle. Update loads Home when the 1.5 s counter runs out
- * with expansion_ok set.
+ * appears and then loads it as an asset bundle. Update loads Home once, on the first frame with
+ * the 1.5 s counter run out and expansion_ok set.
  */
 using UnityEngine;
 using System.Collections;
@@ -16,6 +16,8 @@ public class Start_CS : MonoBehaviour {
 	
 	private bool downloadStarted;
 	
+	private bool home_loaded;
+	
 	// Use this for initialization
 	void Start () {
 		
@@ -26,13 +28,13 @@ public class Start_CS : MonoBehaviour {
 		
 		if(counter > 0){
 			counter -= Time.deltaTime;
-			
-			if(counter <= 0 && expansion_ok){
+		}
+		
+		if(counter <= 0 && expansion_ok && !home_loaded){
 				
-				counter = 0;
+				home_loaded = true;
 				
 				Application.LoadLevel("Home");
-			}
 		}
 	}
 	

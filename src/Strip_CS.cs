@@ -110,16 +110,15 @@ public class Strip_CS : MonoBehaviour {
 		
 		// Each stage is timed from the one before, so changing one gap shifts every later stage.
 		// Strip 1 zooms at 1 s and goes back at 2.5. Strip 2 zooms at 4.0 and goes back at 5.5.
-		// Strip 3 zooms at 7.0 and goes back at 8.5. The button appears at 10.5, and auto exit
-		// comes at 17.5.
+		// Strip 3 zooms at 7.5 and goes back at 9.0. The button appears at 11.0, and auto exit
+		// comes at 18.0.
 		time_strip_1_to_zoom = time_strip_1_to_zoom_set;
 		time_strip_1_to_back = time_strip_1_to_zoom + time_strip_1_to_operate;
 		
 		time_strip_2_to_zoom = time_strip_1_to_back + time_strip_2_to_zoom_set;
 		time_strip_2_to_back = time_strip_2_to_zoom + time_strip_1_to_operate;
 		
-		// Strip 3 is timed with the strip 2 gap of 1.5 s, not time_strip_3_to_zoom_set.
-		time_strip_3_to_zoom = time_strip_2_to_back + time_strip_2_to_zoom_set;
+		time_strip_3_to_zoom = time_strip_2_to_back + time_strip_3_to_zoom_set;
 		time_strip_3_to_back = time_strip_3_to_zoom + time_strip_1_to_operate;
 		
 		time_to_exit = time_strip_3_to_back + time_strip_3_to_zoom_set;

@@ -21,9 +21,9 @@ public float expl_radius = 0.1f;
 	
 	void OnCollisionEnter(Collision collision) {
 		if (hit_sound) {
-			// The components are added with their signs, so opposite forces can cancel. Only a
+			// The absolute components are added, so forces along negative axes count too. Only a
 			// total above 0.5 plays the clip.
-			float impact = collision.impactForceSum.x + collision.impactForceSum.y + collision.impactForceSum.z;
+			float impact = Mathf.Abs(collision.impactForceSum.x) + Mathf.Abs(collision.impactForceSum.y) + Mathf.Abs(collision.impactForceSum.z);
 			if(impact > 0.5f){
 				AudioSource.PlayClipAtPoint(hit_sound, transform.position);
 			}

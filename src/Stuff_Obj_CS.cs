@@ -20,9 +20,8 @@ public class Stuff_Obj_CS : MonoBehaviour
 	void OnCollisionEnter(Collision collision) {
 			if(hit_sound)
 			{
-					// Components keep their signs here, so (1, -1, 0) sums to 0 and plays no
-					// sound.
-					float impact_power = (collision.impactForceSum.x +collision.impactForceSum.y+collision.impactForceSum.z );
+					// Adds the absolute force components, so a hit along a negative axis counts too.
+					float impact_power = (Mathf.Abs(collision.impactForceSum.x) +Mathf.Abs(collision.impactForceSum.y)+Mathf.Abs(collision.impactForceSum.z) );
 					if(impact_power > 0.5f)
 					{
 							AudioSource.PlayClipAtPoint(hit_sound, transform.position);

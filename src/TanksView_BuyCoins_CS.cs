@@ -23,8 +23,7 @@ public class TanksView_BuyCoins_CS : MonoBehaviour {
 		if(temp_coins_null < num_acc){
 			PlayerPrefs.SetInt("free_coins_got", num_acc);
 			int temp_coins = PlayerPrefs.GetInt("coins");
-			// Adds a literal 50, whatever freeCoins is set to.
-			temp_coins += 50;
+			temp_coins += freeCoins;
 			PlayerPrefs.SetInt("coins", temp_coins);
 			PlayerPrefs.Save();
 			GameObject stars = GameObject.Find("Stars");

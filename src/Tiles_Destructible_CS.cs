@@ -27,10 +27,10 @@ private Renderer rend;
 	// Update is called once per frame
 	void Update () {
 		if(hide){
-			// Reading material gives this renderer its own copy, so only this tile fades. With
-			// alpha_time 1, a fully opaque tile takes 1 s. With alpha_time 2, it takes 0.5 s.
+			// Reading material gives this renderer its own copy, so only this tile fades. A fully
+			// opaque tile takes alpha_time seconds.
 			float alpha = rend.material.color.a;
-			alpha -= Time.deltaTime*alpha_time;
+			alpha -= Time.deltaTime/alpha_time;
 			Debug.Log("ALpha: " + alpha);
 			// Destroy takes effect at the end of the frame, so the colour write below still
 			// reaches the renderer.
@@ -46,7 +46,7 @@ private Renderer rend;
 	
 	void OnCollisionEnter(Collision collision) {
 		if (hit_sound) {
-			float impact = collision.impactForceSum.x + collision.impactForceSum.y + collision.impactForceSum.z;
+			float impact = Mathf.Abs(collision.impactForceSum.x) + Mathf.Abs(collision.impactForceSum.y) + Mathf.Abs(collision.impactForceSum.z);
 			if(impact > 0.5f){
 				AudioSource.PlayClipAtPoint(hit_sound, transform.position);
 			}

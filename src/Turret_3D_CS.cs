@@ -85,8 +85,8 @@ public Transform shot_expl;
 		// Removing the collider stops further hits from reaching the broken turret while it waits
 		// to be destroyed.
 		Destroy(this.collider);
-		Turret_Sub_3D_CS[] subTurrets = gameObject.GetComponentsInChildren<Turret_Sub_3D_CS>();
-		foreach(Turret_Sub_3D_CS child in subTurrets){
+		Turret_Sub_CS[] subTurrets = gameObject.GetComponentsInChildren<Turret_Sub_CS>();
+		foreach(Turret_Sub_CS child in subTurrets){
 			child.Broke();
 		}
 		Gears_3D_CS[] gears = gameObject.GetComponentsInChildren<Gears_3D_CS>();

@@ -112,13 +112,13 @@ public class Turret_CS : MonoBehaviour
 			{
 					child.Broke();
 			}
-			Gears_CS[] gears_childs = gameObject.GetComponentsInChildren<Gears_CS>();
-			foreach (Gears_CS child in gears_childs)
+			Gears_3D_CS[] gears_childs = gameObject.GetComponentsInChildren<Gears_3D_CS>();
+			foreach (Gears_3D_CS child in gears_childs)
 			{
 					child.Stop();
 			}
-			Chimney_CS[] chimneys_childs = gameObject.GetComponentsInChildren<Chimney_CS>();
-			foreach (Chimney_CS child in chimneys_childs)
+			Chimney_3D_CS[] chimneys_childs = gameObject.GetComponentsInChildren<Chimney_3D_CS>();
+			foreach (Chimney_3D_CS child in chimneys_childs)
 			{
 					child.Broke();
 			}
