@@ -14,7 +14,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float pitch = 1f;
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }

@@ -65,8 +65,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
-
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -82,7 +80,6 @@ namespace UnityEngine
 	{
 		public float targetVelocity;
 		public float force;
-		public bool freeSpin;
 	}
 
 	public class HingeJoint : Component
@@ -101,11 +98,8 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get; internal set; }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public Transform transform { get { return gameObject.transform; } }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 impactForceSum { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public static class Physics
@@ -124,7 +118,7 @@ namespace UnityEngine
 		{
 			var found = new List<Collider>();
 			foreach (GameObject go in Engine.objects.ToArray())
-				if (Engine.InScene(go) && go.activeInHierarchy && go.collider && go.collider.enabled
+				if (Engine.InScene(go) && go.activeInHierarchy && go.collider
 					&& Vector3.Distance(go.transform.position, position) <= radius)
 					found.Add(go.collider);
 			return found.ToArray();
@@ -154,10 +148,9 @@ namespace UnityEngine
 		static Collision CollisionWith(GameObject other, Vector3 point, Vector3 normal, Vector3 force)
 		{
 			Vector3 n = normal.magnitude > 1e-5f ? normal.normalized : Vector3.up;
-			Vector3 relative = other.rigidbody ? other.rigidbody.velocity : Vector3.zero;
 			return new Collision
 			{
-				collider = other.collider, gameObject = other, impactForceSum = force, relativeVelocity = relative,
+				collider = other.collider, gameObject = other, impactForceSum = force,
 				contacts = new[] { new ContactPoint { point = point, normal = n } }
 			};
 		}

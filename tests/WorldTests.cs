@@ -600,10 +600,10 @@ public class HelperTests
 		look.center = Scene.Make("Center").transform;
 		look.center.position = new Vector3(10f, 0f, 0f);
 		Scene.Frames(1);
-		Assert.Equal(new Vector3(1f, 0f, 0f), look.transform.rotation * Vector3.forward);
+		Assert.Equal(new Vector3(1f, 0f, 0f), look.transform.rotation * new Vector3(0f, 0f, 1f));
 		look.center.position = new Vector3(0f, 0f, -5f);
 		Scene.Frames(1);
-		Assert.Equal(new Vector3(0f, 0f, -1f), look.transform.rotation * Vector3.forward);
+		Assert.Equal(new Vector3(0f, 0f, -1f), look.transform.rotation * new Vector3(0f, 0f, 1f));
 	}
 
 	[Fact]
