@@ -233,10 +233,9 @@ public static class Program
 		string name = typeMember.Substring(dot + 1);
 		GameObject go = Path(path);
 		object target = type == typeof(GameObject) ? go : (object)go.GetComponent(type) ?? throw new HostError("no " + type.Name + " on " + path);
-		MemberInfo member = (MemberInfo)type.GetField(name, Members) ?? type.GetProperty(name, Members);
-		if (member == null)
-			for (Type t = type.BaseType; member == null && t != null; t = t.BaseType)
-				member = (MemberInfo)t.GetField(name, Members) ?? t.GetProperty(name, Members);
+		MemberInfo member = null;
+		for (Type t = type; member == null && t != null; t = t.BaseType)
+			member = (MemberInfo)t.GetField(name, Members) ?? t.GetProperty(name, Members);
 		if (member == null) throw new HostError("unknown member " + typeMember);
 		return (target, member);
 	}

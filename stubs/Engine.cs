@@ -61,7 +61,7 @@ namespace UnityEngine
 		public static IEnumerable<Transform> Children(Transform t) { return t.children.ToArray(); }
 		public static IEnumerable<Component> ComponentsOf(GameObject go) { return go.components.ToArray(); }
 
-		internal static bool InScene(GameObject go) { return !go.destroyed && !go.transform.Root().gameObject.prefab; }
+		internal static bool InScene(GameObject go) { return !go.destroyed && !IsPrefab(go); }
 
 		static IEnumerable<MonoBehaviour> Live()
 		{
