@@ -1,4 +1,4 @@
-// The game's start on the engine stand-in: reads the commands of shared/host.md, one a line, from
+// The game's start on the engine stand-in: reads the commands of the README (under "Start the game"), one a line, from
 // the file named as the argument or from standard input, builds the scene's objects, runs frames,
 // hands in taps, keys and contacts, and prints the engine's log and what print, prefs and gui ask.
 using System;

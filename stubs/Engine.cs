@@ -1,6 +1,6 @@
 // Stand-in for the Unity 4 engine loop and its static services (Time, Input, Application,
 // PlayerPrefs, Debug, GUI). Engine.Frame(dt) runs one frame; the host and the tests call it.
-// Written from what the game's scripts call; see shared/stand-in.md.
+// Written from what the game's scripts call; see the README, "The stand-ins (stubs/)".
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity 4 engine's object model (UnityEngine.Object, GameObject, Component,
 // Behaviour, MonoBehaviour): the object tree, component lookups, SendMessage by reflection,
-// Instantiate and Destroy. Written from what the game's scripts call; see shared/stand-in.md.
+// Instantiate and Destroy. Written from what the game's scripts call; see the README, "The stand-ins (stubs/)".
 using System;
 using System.Collections;
 using System.Collections.Generic;

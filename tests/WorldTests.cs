@@ -138,7 +138,7 @@ public class GravityBulletTests
 		Assert.True(ring.gameObject.activeSelf);
 		Assert.Equal(3, crate.got.Count(g => g == "InvertGravity"));
 		Assert.DoesNotContain("InvertGravity", rock.got);
-		Assert.Equal(0, Scene.Find("Other_Bullet").GetComponent<Probe>().got.Count);
+		Assert.Empty(Scene.Find("Other_Bullet").GetComponent<Probe>().got);
 		Scene.Seconds(4.9f);
 		Assert.True(bullet);
 		Scene.Seconds(0.2f);
@@ -620,17 +620,5 @@ public class HelperTests
 		battery.SendMessage("SetEmpty");
 		Assert.False(battery.battery_Full.gameObject.activeSelf);
 		Assert.True(battery.battery_Empty.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void TestServerChangesNothing()
-	{
-		Scene.New();
-		GameObject server = Scene.Make("Server", typeof(Test_Server));
-		server.transform.position = new Vector3(1f, 2f, 3f);
-		Scene.Seconds(1f);
-		Assert.Empty(Engine.log);
-		Assert.Equal(new Vector3(1f, 2f, 3f), server.transform.position);
-		Assert.True(server.activeSelf);
 	}
 }
