@@ -33,7 +33,7 @@ public class Banana_CS : MonoBehaviour
 	{
 			if(other.gameObject.CompareTag("Player"))
 			{
-					Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+					Quaternion expl_rot = Quaternion.identity;
 					Vector3 expl_position = transform.position;
 					
 					Transform coin_g = Instantiate(coinGetPrefab, expl_position, expl_rot) as Transform;

@@ -36,7 +36,7 @@ public class Coin_3D_CS : MonoBehaviour
 	/// </summary>
 	public void GetCoin()
 	{
-			Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+			Quaternion expl_rot = Quaternion.identity;
 			Vector3 expl_position = transform.position;
 			
 			Transform coin_g = Instantiate(coinGetPrefab, expl_position, expl_rot) as Transform;
@@ -73,7 +73,7 @@ public class Coin_3D_CS : MonoBehaviour
 					player.AddCoin(coin_val);
 					
 					
-					Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+					Quaternion expl_rot = Quaternion.identity;
 					Vector3 expl_position = transform.position;
 					
 					Transform coin_g = Instantiate(coinGetPrefab, expl_position, expl_rot) as Transform;

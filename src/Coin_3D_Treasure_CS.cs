@@ -31,7 +31,7 @@ public class Coin_3D_Treasure_CS : MonoBehaviour
 	
 	public void GetCoin()
 	{
-			Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+			Quaternion expl_rot = Quaternion.identity;
 			Vector3 expl_position = transform.position;
 			
 			Transform coin_g = Instantiate(coinGetPrefab, expl_position, expl_rot) as Transform;

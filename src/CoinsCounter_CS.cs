@@ -25,7 +25,7 @@ public class CoinsCounter_CS : MonoBehaviour
 	
 	void AllCoinsEffect()
 	{
-			Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+			Quaternion expl_rot = Quaternion.identity;
 			Vector3 expl_position = transform.position;
 			
 			Transform coin_g = Instantiate(coinGetPrefab, expl_position, expl_rot) as Transform;

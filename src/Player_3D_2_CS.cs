@@ -320,6 +320,24 @@ public class Player_3D_2_CS : MonoBehaviour {
 			
 			Stop();
 		}
+		
+		// A Jump request pushes for jump_duration, then new requests are dropped for jump_time.
+		if(jump_timer > 0){
+			jump_timer -= Time.deltaTime;
+			jump = false;
+		}else if(jump){
+			if(jump_dur_timer == 0){
+				jump_dur_timer = jump_duration;
+			}
+			jump_dur_timer -= Time.deltaTime;
+			if(jump_dur_timer <= 0){
+				jump_dur_timer = 0;
+				jump_timer = jump_time;
+				jump = false;
+			}else{
+				Apply_Jump();
+			}
+		}
 		CheckSkull();				
 		// The camera updates last, so it follows the positions set in this frame.
 		UpdateCamera();
@@ -641,7 +659,7 @@ public class Player_3D_2_CS : MonoBehaviour {
 	}
 	
 	public void RotRight(){
-		rot_force_apply = rot_force;
+		rot_force_apply = -1*rot_force;
 		Apply_Rot();
 	}
 	
@@ -799,7 +817,7 @@ public class Player_3D_2_CS : MonoBehaviour {
 	public void Death(){
 		// The explosion spawns at the body's x and y with z set to 0, and an object named
 		// "General_3D" must exist to receive ToRestart.
-		Quaternion explosionQ = new Quaternion(0, 0, 0, 0);
+		Quaternion explosionQ = Quaternion.identity;
 		Vector3 correctedPos = new Vector3(body.position.x, body.position.y, 0);
 		Transform playerExplosion = (Transform) Instantiate(explosionPrefab, correctedPos, explosionQ);
 		playerExplosion.SendMessage("Explode", SendMessageOptions.DontRequireReceiver);

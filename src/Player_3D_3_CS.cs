@@ -363,6 +363,31 @@ public class Player_3D_3_CS : MonoBehaviour {
 			Stop ();
 		}
 		
+		// A Jump request pushes for jump_duration, then new requests are dropped for jump_time.
+		if (jump_timer > 0f)
+		{
+			jump_timer -= Time.deltaTime;
+			jump = false;
+		}
+		else if (jump)
+		{
+			if (jump_dur_timer == 0f)
+			{
+				jump_dur_timer = jump_duration;
+			}
+			jump_dur_timer -= Time.deltaTime;
+			if (jump_dur_timer <= 0f)
+			{
+				jump_dur_timer = 0f;
+				jump_timer = jump_time;
+				jump = false;
+			}
+			else
+			{
+				Apply_Jump ();
+			}
+		}
+		
 		CheckSkull ();
 		
 		UpdateCamera();
@@ -766,7 +791,7 @@ public class Player_3D_3_CS : MonoBehaviour {
 	
 	public void RotRight()
 	{
-		rot_force_apply = rot_force;
+		rot_force_apply = -1*rot_force;
 		Apply_Rot();
 	}
 	
@@ -931,7 +956,7 @@ public class Player_3D_3_CS : MonoBehaviour {
 	
 	public void Death()
 	{
-		Quaternion rot = new Quaternion (0f, 0f, 0f, 0f);
+		Quaternion rot = Quaternion.identity;
 		// The explosion is placed on the z = 0 plane.
 		Vector3 pos_expl = new Vector3 ( body.position.x, body.position.y, 0f);
 		Transform newExpl = (Transform) Instantiate(explosionPrefab, pos_expl, rot);

@@ -1,7 +1,8 @@
 /*
  * Drives a player tank in a Unity scene. Input methods such as MoveForward, Jump, Fire_1 and
  * Gravity_Reverse only set fields or spawn objects; Update then applies them each frame through
- * Move or Stop and refreshes the shield timer, heart display, damage cloud and follow camera.
+ * Move, Stop and Apply_Jump, and refreshes the shield timer, heart display, damage cloud and
+ * follow camera.
  * Start must run first: it caches the Body and ModBody transforms, reads heart settings from
  * PlayerPrefs, hides optional child objects and sets wheel masses, and later methods assume those
  * children exist. Damage flows from ApplyDamage into the current heart's life, the health tint and
@@ -351,6 +352,24 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 			Stop();
 		}
 		
+		// A Jump request pushes for jump_duration, then new requests are dropped for jump_time.
+		if(jump_timer > 0.0f){
+			jump_timer -= Time.deltaTime;
+			jump = false;
+		}else if(jump){
+			if(jump_dur_timer == 0.0f){
+				jump_dur_timer = jump_duration;
+			}
+			jump_dur_timer -= Time.deltaTime;
+			if(jump_dur_timer <= 0.0f){
+				jump_dur_timer = 0.0f;
+				jump_timer = jump_time;
+				jump = false;
+			}else{
+				Apply_Jump();
+			}
+		}
+		
 		CheckSkull();
 		
 		UpdateCamera();
@@ -640,7 +659,7 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 		Apply_Rot();
 	}
 	public void RotRight(){
-		rot_force_apply = rot_force;
+		rot_force_apply = -1*rot_force;
 		Apply_Rot();
 	}
 	/// <summary>
@@ -798,7 +817,7 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 	
 	public void Death(){
 		Quaternion rotation_expl;
-		rotation_expl  = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		rotation_expl  = Quaternion.identity;
 		// The explosion is placed at the body's x and y, with z forced to 0.
 		Vector3 pos_expl = new Vector3(body.position.x, body.position.y, 0.0f);
 		Transform expl = (Transform)Instantiate(explosionPrefab, pos_expl, rotation_expl);	

@@ -743,7 +743,7 @@ public class Player_3D_CS : MonoBehaviour {
 		
 			Transform body = transform.FindChild("Body");
 			
-			Quaternion rot = new Quaternion(0,0,0,0);
+			Quaternion rot = Quaternion.identity;
 			Vector3 pos = new Vector3(body.position.x, body.position.y, -2);
 			
 			// The explosion is placed at the body's x and y, with z fixed at -2.

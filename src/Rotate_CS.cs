@@ -1,7 +1,7 @@
 /*
  * Turns the object around local y while rotate is true. When rotate becomes false, it spins back
- * at -400 degrees per second until it is within plus or minus step of start_angle, then snaps onto
- * it. Rotate(bool) has no effect while rotate_lock is set.
+ * at -400 degrees per second until it is within plus or minus step (or this frame's turn, if larger)
+ * of start_angle, then snaps onto it. Rotate(bool) has no effect while rotate_lock is set.
  */
 using UnityEngine;
 
@@ -53,11 +53,11 @@ public class Rotate_CS : MonoBehaviour {
 			
 				_cacheTransform.localEulerAngles += gearRotation * Time.deltaTime;
 				
-				// Euler y is read in the range 0 to 360, so the default window is 54 to 66. At 400
-				// degrees per second and 60 fps, one frame moves about 6.7 degrees, which is less
-				// than the 12-degree window.
-				if(_cacheTransform.localEulerAngles.y < start_angle+step){
-					if(_cacheTransform.localEulerAngles.y > start_angle-step){
+				// Euler y is read in the range 0 to 360, so the default window is 54 to 66. It widens
+				// to this frame's turn (13.3 degrees at 30 fps), so a long frame cannot jump over it.
+				float window = Mathf.Max(step, Mathf.Abs(restore_rot_speed*Time.deltaTime));
+				if(_cacheTransform.localEulerAngles.y < start_angle+window){
+					if(_cacheTransform.localEulerAngles.y > start_angle-window){
 						
 						gearRotation = new Vector3(0, rotation_speed, 0);
 						

@@ -56,7 +56,7 @@ public class Shidel_Item_3D_CS : MonoBehaviour {
 			GameObject player = GameObject.Find("Player");
 			player.SendMessage("AddShield", 1, SendMessageOptions.DontRequireReceiver);
 			
-			Quaternion rot = new Quaternion(0,0,0,0);
+			Quaternion rot = Quaternion.identity;
 			Vector3 pos = transform.position;
 			
 			Transform expl = (Transform)Instantiate(shieldGetPrefab, pos, rot);

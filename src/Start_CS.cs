@@ -16,6 +16,8 @@ public class Start_CS : MonoBehaviour {
 	
 	private bool downloadStarted;
 	
+	private bool fetch_started;
+	
 	private bool home_loaded;
 	
 	// Use this for initialization
@@ -57,6 +59,9 @@ public class Start_CS : MonoBehaviour {
         // If we don't have the .obb file, start download.
         if (mainPath == null) {
 			
+			// OnGUI runs several times a frame: the download and its polling start only once.
+			if (fetch_started) return;
+			fetch_started = true;
 			GooglePlayDownloader.FetchOBB();
 			StartCoroutine(loadLevel());
 		}

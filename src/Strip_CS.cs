@@ -180,7 +180,7 @@ public class Strip_CS : MonoBehaviour {
 		float nx = 0.5f;
 		float new_size_y = Mathf.SmoothDamp(strip_1.localScale.x,ny,ref strip_1_vel_zoom_x,strip_1_zoom_smooth_time);
 		float new_size_x = Mathf.SmoothDamp(strip_1.localScale.y,nx,ref strip_1_vel_zoom_y,strip_1_zoom_smooth_time);
-		strip_1.localScale = new Vector3(new_size_y,new_size_x,strip_1.localScale.x);
+		strip_1.localScale = new Vector3(new_size_y,new_size_x,strip_1.localScale.z);
 	}
 	/// <summary>
 	/// Slides the strip from the origin set by SetStart back to the position recorded in Start.
@@ -195,7 +195,7 @@ public class Strip_CS : MonoBehaviour {
 		float nx = 0.5f;
 		float new_size_y = Mathf.SmoothDamp(strip_2.localScale.x,ny,ref strip_2_vel_zoom_x,strip_2_zoom_smooth_time);
 		float new_size_x = Mathf.SmoothDamp(strip_2.localScale.y,nx,ref strip_2_vel_zoom_y,strip_2_zoom_smooth_time);
-		strip_2.localScale = new Vector3(new_size_y,new_size_x, strip_2.localScale.x);
+		strip_2.localScale = new Vector3(new_size_y,new_size_x, strip_2.localScale.z);
 	}
 	private void Strip_2_Back(){
 		float new_y = Mathf.SmoothDamp(strip_2.localPosition.y,pos_strip_2.y,ref strip_2_vel_back_y,strip_2_back_smooth_time);
@@ -207,7 +207,7 @@ public class Strip_CS : MonoBehaviour {
 		float nx = 0.5f;
 		float new_size_y = Mathf.SmoothDamp(strip_3.localScale.x,ny,ref strip_3_vel_zoom_x,strip_3_zoom_smooth_time);
 		float new_size_x = Mathf.SmoothDamp(strip_3.localScale.y,nx,ref strip_3_vel_zoom_y,strip_3_zoom_smooth_time);
-		strip_3.localScale = new Vector3(new_size_y,new_size_x, strip_3.localScale.x);
+		strip_3.localScale = new Vector3(new_size_y,new_size_x, strip_3.localScale.z);
 	}
 	private void Strip_3_Back(){
 		float new_y = Mathf.SmoothDamp(strip_3.localPosition.y,pos_strip_3.y,ref strip_3_vel_back_y,strip_3_back_smooth_time);

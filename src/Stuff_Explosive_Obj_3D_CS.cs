@@ -20,7 +20,7 @@ public float expl_radius = 2;
 
 void Explode(){
 	death = true;
-	Quaternion explRot = new Quaternion(0,0,0,0);
+	Quaternion explRot = Quaternion.identity;
 	// The explosion is always placed at z = 0, whatever depth this object sits at.
 	Vector3 explPos = new Vector3(transform.position.x,transform.position.y,0);
 	Transform explPref = (Transform)Instantiate(explosionPrefab,explPos, explRot);
@@ -43,13 +43,13 @@ void Explode(){
 		float impact = Mathf.Abs(collision.impactForceSum.x) + Mathf.Abs(collision.impactForceSum.y) + Mathf.Abs(collision.impactForceSum.z);
 		if(impact > health && !death){
 			Explode();
-		}else if(collision.collider.tag == "Player"){
+		}else if(collision.collider.tag == "Player" && !death){
 			Explode();
 		}
 	}
 	
 	void OnTriggerEnter(Collider other) {
-		if (other.gameObject.CompareTag ("PlayerShield")) {
+		if (other.gameObject.CompareTag ("PlayerShield") && !death) {
 			Explode();
 		}
 	}

@@ -26,7 +26,7 @@ public class Stuff_Explosive_Obj_CS : MonoBehaviour
 	{
 			death = true;
 			// The explosion is placed at z = -2, whatever depth this object sits at.
-			Quaternion expl_rot = new Quaternion(0, 0, 0, 0);
+			Quaternion expl_rot = Quaternion.identity;
 			
 			Vector3 expl_position = new Vector3(transform.position.x, transform.position.y,-2.0f);
 			Transform expl = Instantiate(explosionPrefab, expl_position, expl_rot) as Transform;

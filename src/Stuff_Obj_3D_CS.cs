@@ -43,7 +43,7 @@ public void ApplyExplosion(float power){
 	
 	void Explode(){
 		death = true;
-		Quaternion explRot = new Quaternion(0,0,0,0);
+		Quaternion explRot = Quaternion.identity;
 		Vector3 explPos = new Vector3(transform.position.x,transform.position.y,0);
 		Transform explPref = (Transform)Instantiate(explosionPrefab,explPos, explRot);
 		explPref.SendMessage("SetPower", expl_power, SendMessageOptions.DontRequireReceiver);

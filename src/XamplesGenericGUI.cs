@@ -19,8 +19,8 @@ public class XamplesGenericGUI : MonoBehaviour
 		
 		GUI.Label(labelLocation, labelText);
 		
-		// Short-circuit keeps the button undrawn in the editor, where OnGUI also runs.
-		if(!Application.isEditor && GUI.Button(buttonLocation, buttonText))
+		// Short-circuit keeps the button undrawn in edit mode, where OnGUI also runs.
+		if(Application.isPlaying && GUI.Button(buttonLocation, buttonText))
 			Application.LoadLevel(nextScene);
 		
 	}

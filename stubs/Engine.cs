@@ -249,7 +249,7 @@ namespace UnityEngine
 		public static string loadedLevelName = "";
 		public static int loadedLevel;
 		public static int targetFrameRate = -1;
-		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
 
 		public static string persistentDataPath
 		{

@@ -49,11 +49,11 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		/// <summary>A zero quaternion, as the scripts build with new Quaternion(0,0,0,0), counts as no rotation.</summary>
+		/// <summary>Normalised; a zero quaternion counts as no rotation.</summary>
 		internal Quaternion Usable()
 		{
 			float n = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
@@ -191,6 +191,7 @@ namespace UnityEngine
 		internal const float Rad2Deg = (float)(180.0 / Math.PI);
 
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
 		/// <summary>1 for zero and above, as the engine gives.</summary>
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }

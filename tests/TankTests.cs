@@ -337,19 +337,45 @@ public class TankHeartsTests
 		Assert.False(Tank.Part("Body/Gravity_Ring").gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void RotLeftAndRotRightTurnTheBodyBothWays()
+	[Theory]
+	[InlineData(typeof(Player_3D_3_CS))]
+	[InlineData(typeof(Player_3D_2_CS))]
+	[InlineData(typeof(Player_3D_3_CS_copy))]
+	public void JumpOnTheOtherTanksPushesModBodyThenWaits(Type script)
 	{
 		Scene.New();
-		GameObject player = Tank.Build(typeof(Player_3D_CS));
+		GameObject player = Tank.Build(script);
+		Rigidbody modBody = Scene.Make("Player/Body/ModBody", typeof(Rigidbody)).rigidbody;
+		Scene.Frames(1);
+		player.SendMessage("Jump");
+		Scene.Seconds(0.5f);
+		float pushed = modBody.velocity.y;
+		Assert.True(pushed > 0f);
+		player.SendMessage("Jump");
+		Scene.Seconds(0.5f);
+		Assert.Equal(pushed, modBody.velocity.y);
+		Scene.Seconds(0.6f);
+		player.SendMessage("Jump");
+		Scene.Seconds(0.3f);
+		Assert.True(modBody.velocity.y > pushed);
+	}
+
+	[Theory]
+	[MemberData(nameof(AllTanks))]
+	public void RotLeftAndRotRightTurnTheBodyBothWays(Type script)
+	{
+		Scene.New();
+		GameObject player = Tank.Build(script);
+		// Player_3D_CS turns Body about z; the others turn ModBody about x.
+		Rigidbody turned = script == typeof(Player_3D_CS) ? Tank.Body : Scene.Make("Player/Body/ModBody", typeof(Rigidbody)).rigidbody;
 		Scene.Frames(1);
 		player.SendMessage("RotLeft");
 		Scene.Frames(1);
-		Assert.True(Tank.Body.angularVelocity.z > 0f);
+		Assert.True(turned.angularVelocity.x + turned.angularVelocity.z > 0f);
 		player.SendMessage("RotRight");
 		player.SendMessage("RotRight");
 		Scene.Frames(1);
-		Assert.True(Tank.Body.angularVelocity.z < 0f);
+		Assert.True(turned.angularVelocity.x + turned.angularVelocity.z < 0f);
 	}
 }
 

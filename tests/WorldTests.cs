@@ -590,6 +590,13 @@ public class HelperTests
 		model.Rotate(true);
 		Scene.Seconds(1f);
 		Assert.Equal(60f, model.transform.localEulerAngles.y, 2);
+		// At 30 fps a restoring frame turns 13.3 degrees, more than the 12-degree window.
+		model.rotate_lock = false;
+		model.Rotate(true);
+		Scene.Frames(8, 1f / 30f);
+		model.Rotate(false);
+		Scene.Frames(60, 1f / 30f);
+		Assert.Equal(60f, model.transform.localEulerAngles.y, 2);
 	}
 
 	[Fact]
