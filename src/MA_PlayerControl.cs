@@ -7,10 +7,6 @@ public class MA_PlayerControl : MonoBehaviour
     private const float MOVE_SPEED = 10f;
     private Transform trans;
 
-    public MA_PlayerControl()
-    {
-    }
-
     private void Awake()
     {
         this.useGUILayout = false;

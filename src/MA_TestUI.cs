@@ -4,10 +4,6 @@ public class MA_TestUI : MonoBehaviour
 {
 	public Transform[] spheres;
 
-	public MA_TestUI()
-	{
-	}
-
 	private void OnGUI()
 	{
 		// Redrawn on every GUI event; text beyond the fixed 450 by 120 pixel box at (20, 40) is
