@@ -174,7 +174,7 @@ public class Player_3D_2_CS : MonoBehaviour {
 	// without checks.
 	physBody = transform.FindChild("Body");
 	body = physBody.FindChild("ModBody"); 
-		camera_size 	= 4f; ;
+		camera_size 	= 4f;
 		
 		// Toglere la seguente se si compra in Android
 		gameObject.name = "Player";

@@ -6,7 +6,7 @@ public class TanksViewCoins_CS : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		label = (UILabel)transform.GetComponentInChildren<UILabel>();
+		label = transform.GetComponentInChildren<UILabel>();
 		int temp_stars = PlayerPrefs.GetInt("coins");
 		label.text = "" + temp_stars;
 	}

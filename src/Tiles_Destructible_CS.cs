@@ -21,7 +21,7 @@ public float alpha_time = 1f;
 private Renderer rend;
 	// Use this for initialization
 	void Start () {
-		rend = (Renderer)(gameObject.GetComponentInChildren<Renderer>());
+		rend = gameObject.GetComponentInChildren<Renderer>();
 	}
 	
 	// Update is called once per frame
