@@ -178,9 +178,9 @@ public class Strip_CS : MonoBehaviour {
 	private void Strip_1_ZoomIn(){
 		float ny = 0.5f;
 		float nx = 0.5f;
-		float new_size_y = Mathf.SmoothDamp(strip_1.localScale.x,ny,ref strip_1_vel_zoom_x,strip_1_zoom_smooth_time);
-		float new_size_x = Mathf.SmoothDamp(strip_1.localScale.y,nx,ref strip_1_vel_zoom_y,strip_1_zoom_smooth_time);
-		strip_1.localScale = new Vector3(new_size_y,new_size_x,strip_1.localScale.z);
+		float new_size_x = Mathf.SmoothDamp(strip_1.localScale.x,nx,ref strip_1_vel_zoom_x,strip_1_zoom_smooth_time);
+		float new_size_y = Mathf.SmoothDamp(strip_1.localScale.y,ny,ref strip_1_vel_zoom_y,strip_1_zoom_smooth_time);
+		strip_1.localScale = new Vector3(new_size_x,new_size_y,strip_1.localScale.z);
 	}
 	/// <summary>
 	/// Slides the strip from the origin set by SetStart back to the position recorded in Start.
@@ -193,9 +193,9 @@ public class Strip_CS : MonoBehaviour {
 	private void Strip_2_ZoomIn(){
 		float ny = 0.5f;
 		float nx = 0.5f;
-		float new_size_y = Mathf.SmoothDamp(strip_2.localScale.x,ny,ref strip_2_vel_zoom_x,strip_2_zoom_smooth_time);
-		float new_size_x = Mathf.SmoothDamp(strip_2.localScale.y,nx,ref strip_2_vel_zoom_y,strip_2_zoom_smooth_time);
-		strip_2.localScale = new Vector3(new_size_y,new_size_x, strip_2.localScale.z);
+		float new_size_x = Mathf.SmoothDamp(strip_2.localScale.x,nx,ref strip_2_vel_zoom_x,strip_2_zoom_smooth_time);
+		float new_size_y = Mathf.SmoothDamp(strip_2.localScale.y,ny,ref strip_2_vel_zoom_y,strip_2_zoom_smooth_time);
+		strip_2.localScale = new Vector3(new_size_x,new_size_y, strip_2.localScale.z);
 	}
 	private void Strip_2_Back(){
 		float new_y = Mathf.SmoothDamp(strip_2.localPosition.y,pos_strip_2.y,ref strip_2_vel_back_y,strip_2_back_smooth_time);
@@ -205,9 +205,9 @@ public class Strip_CS : MonoBehaviour {
 	private void Strip_3_ZoomIn(){
 		float ny = 0.5f;
 		float nx = 0.5f;
-		float new_size_y = Mathf.SmoothDamp(strip_3.localScale.x,ny,ref strip_3_vel_zoom_x,strip_3_zoom_smooth_time);
-		float new_size_x = Mathf.SmoothDamp(strip_3.localScale.y,nx,ref strip_3_vel_zoom_y,strip_3_zoom_smooth_time);
-		strip_3.localScale = new Vector3(new_size_y,new_size_x, strip_3.localScale.z);
+		float new_size_x = Mathf.SmoothDamp(strip_3.localScale.x,nx,ref strip_3_vel_zoom_x,strip_3_zoom_smooth_time);
+		float new_size_y = Mathf.SmoothDamp(strip_3.localScale.y,ny,ref strip_3_vel_zoom_y,strip_3_zoom_smooth_time);
+		strip_3.localScale = new Vector3(new_size_x,new_size_y, strip_3.localScale.z);
 	}
 	private void Strip_3_Back(){
 		float new_y = Mathf.SmoothDamp(strip_3.localPosition.y,pos_strip_3.y,ref strip_3_vel_back_y,strip_3_back_smooth_time);
@@ -248,7 +248,7 @@ public class Strip_CS : MonoBehaviour {
 		float ny = 600f;
 		float nx = -1100f;
 		float nzy = -700f;
-		float nzx = 700f;
+		float nrx = 700f;
 		float nry = -500f;
 		
 		float new_position_y = Mathf.SmoothDamp(title.localPosition.y, ny ,ref title_vel_y, title_smooth_time);
@@ -258,9 +258,9 @@ public class Strip_CS : MonoBehaviour {
 		float new_position_zx = Mathf.SmoothDamp(menu.localPosition.x, nx ,ref menu_vel_x, menu_smooth_time);
 		menu.localPosition = new Vector3(new_position_zx,new_position_zy,menu.localPosition.z);
 		
-		float new_position_zy_2 = Mathf.SmoothDamp(robot.localPosition.y, nry ,ref robot_vel_y, robot_smooth_time);
-		float new_position_zx_2 = Mathf.SmoothDamp(robot.localPosition.x, nzx ,ref robot_vel_x, robot_smooth_time);
-		robot.localPosition = new Vector3(new_position_zx_2,new_position_zy_2,robot.localPosition.z);
+		float new_position_ry = Mathf.SmoothDamp(robot.localPosition.y, nry ,ref robot_vel_y, robot_smooth_time);
+		float new_position_rx = Mathf.SmoothDamp(robot.localPosition.x, nrx ,ref robot_vel_x, robot_smooth_time);
+		robot.localPosition = new Vector3(new_position_rx,new_position_ry,robot.localPosition.z);
 	}
 	
 	/// <summary>
