@@ -34,9 +34,9 @@ public class MA_PlayerControl : MonoBehaviour
         // fire
         if (Input.GetMouseButtonDown(0))
         {
-            Vector3 position2 = trans.position;
-            position2.y = position2.y + 1f;
-            Instantiate(ProjectilePrefab, position2, ProjectilePrefab.transform.rotation);
+            Vector3 spawnPosition = trans.position;
+            spawnPosition.y += 1f;
+            Instantiate(ProjectilePrefab, spawnPosition, ProjectilePrefab.transform.rotation);
         }
     }
 }

@@ -714,12 +714,12 @@ public class Player_3D_2_CS : MonoBehaviour {
 				}
 			}
 			
-			Player_SubObj_CS[] allScipts;
+			Player_SubObj_CS[] allScripts;
 			// GetComponentsInChildren covers this object and its active children, and each one is
 			// told to flip with the tank.
-			allScipts = gameObject.GetComponentsInChildren<Player_SubObj_CS>();
+			allScripts = gameObject.GetComponentsInChildren<Player_SubObj_CS>();
 			
-			foreach (Player_SubObj_CS script in allScipts)
+			foreach (Player_SubObj_CS script in allScripts)
 			{
 				script.GravityReverse();
 			}
@@ -754,10 +754,10 @@ public class Player_3D_2_CS : MonoBehaviour {
 				}
 			}
 			
-			Player_SubObj_CS[] allScipts;
-			allScipts = gameObject.GetComponentsInChildren<Player_SubObj_CS>();
+			Player_SubObj_CS[] allScripts;
+			allScripts = gameObject.GetComponentsInChildren<Player_SubObj_CS>();
 			
-			foreach (Player_SubObj_CS script in allScipts)
+			foreach (Player_SubObj_CS script in allScripts)
 			{
 				script.GravityReverse();
 			}	

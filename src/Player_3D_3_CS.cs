@@ -256,41 +256,41 @@ public class Player_3D_3_CS : MonoBehaviour {
 			if (health_pre_death_up)
 			{
 				//da paso a una variable 0 - 1.
-				float help = health / start_healt;
+				float health_ratio = health / start_healt;
 				
 				// Below 80% health the green and blue channels pulse between the health ratio and
 				// 1, changing by 2 per second. For example, at 40 of 100 health they swing between
 				// 0.4 and 1.0, and each half-swing takes 0.3 s.
-				float help_1 = body_mesh.material.color.g + (2f * Time.deltaTime);
-				if (help_1 > 1f)
+				float tint = body_mesh.material.color.g + (2f * Time.deltaTime);
+				if (tint > 1f)
 				{
-					help_1 = 1f;
+					tint = 1f;
 					health_pre_death_up = false;
 				}
 				
-				body_mesh.material.color = new Color (1f, help_1, help_1);
+				body_mesh.material.color = new Color (1f, tint, tint);
 			}
 			else
 			{
 				//da paso a una variable 0 - 1.
-				float help = health / start_healt;
+				float health_ratio = health / start_healt;
 				
-				float help_1 = body_mesh.material.color.g - (2f * Time.deltaTime);
-				if (help_1 < help)
+				float tint = body_mesh.material.color.g - (2f * Time.deltaTime);
+				if (tint < health_ratio)
 				{
-					help_1 = help;
+					tint = health_ratio;
 					health_pre_death_up = true;
 				}
 				
-				body_mesh.material.color = new Color (1f, help_1, help_1);
+				body_mesh.material.color = new Color (1f, tint, tint);
 			}
 		}
 		else
 		{
 			// At 80% health or above the tint is fixed, so 90 of 100 gives (1, 0.9, 0.9). The
 			// pulse is reset so that it always starts rising.
-			float help_1 = health / start_healt;
-			body_mesh.material.color = new Color (1f, help_1, help_1);
+			float tint = health / start_healt;
+			body_mesh.material.color = new Color (1f, tint, tint);
 			health_pre_death_up = true;
 		}
 		
@@ -993,9 +993,9 @@ public class Player_3D_3_CS : MonoBehaviour {
 	public void AddCoin(int coins_rec)
 	{
 		// The coin total is saved right away, so it survives a restart after death.
-		int help = PlayerPrefs.GetInt ("coins");
-		help += coins_rec;
-		PlayerPrefs.SetInt ("coins", help);
+		int coins = PlayerPrefs.GetInt ("coins");
+		coins += coins_rec;
+		PlayerPrefs.SetInt ("coins", coins);
 		PlayerPrefs.Save ();
 	}
 	

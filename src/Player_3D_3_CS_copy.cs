@@ -274,12 +274,12 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 		}
 		
 		//Mass for wheels:
-		Transform wheel_ear = physBody.FindChild("Wheel_Rear");
-		Transform wheel_ear_dx = wheel_ear.FindChild("Wheel_Rear_Dx");
-		wheel_ear_dx.rigidbody.mass = wheel_mass;
-		Transform wheel_ear_sx = wheel_ear.FindChild("Wheel_Rear_Sx");
-		HingeJoint wheel_ear_sx_hinge = wheel_ear_sx.GetComponent<HingeJoint>();
-		wheel_ear_sx.rigidbody.mass = wheel_mass;
+		Transform wheel_rear = physBody.FindChild("Wheel_Rear");
+		Transform wheel_rear_dx = wheel_rear.FindChild("Wheel_Rear_Dx");
+		wheel_rear_dx.rigidbody.mass = wheel_mass;
+		Transform wheel_rear_sx = wheel_rear.FindChild("Wheel_Rear_Sx");
+		HingeJoint wheel_rear_sx_hinge = wheel_rear_sx.GetComponent<HingeJoint>();
+		wheel_rear_sx.rigidbody.mass = wheel_mass;
 		
 		Transform wheel_front = physBody.FindChild("Wheel_Front");
 		Transform wheel_front_dx = wheel_front.FindChild("Wheel_Front_Dx");
@@ -524,17 +524,17 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 			// Linear drag drops to 0.2 while driving, compared with 1.1 in Stop.
 			physBody.rigidbody.drag = 0.2f;
 			
-			Transform wheel_ear = physBody.FindChild("Wheel_Rear");
-			Transform wheel_ear_dx = wheel_ear.FindChild("Wheel_Rear_Dx");
-			HingeJoint wheel_ear_dx_hinge = wheel_ear_dx.GetComponent<HingeJoint>();
-			wheel_ear_dx_hinge.motor = rear_motor;
-			wheel_ear_dx_hinge.useMotor = true;
-			wheel_ear_dx.rigidbody.angularDrag = wheel_angular_drag_move;
-			Transform wheel_ear_sx = wheel_ear.FindChild("Wheel_Rear_Sx");
-			HingeJoint wheel_ear_sx_hinge = wheel_ear_sx.GetComponent<HingeJoint>();
-			wheel_ear_sx_hinge.motor = rear_motor;
-			wheel_ear_sx_hinge.useMotor = true;
-			wheel_ear_sx.rigidbody.angularDrag = wheel_angular_drag_move;
+			Transform wheel_rear = physBody.FindChild("Wheel_Rear");
+			Transform wheel_rear_dx = wheel_rear.FindChild("Wheel_Rear_Dx");
+			HingeJoint wheel_rear_dx_hinge = wheel_rear_dx.GetComponent<HingeJoint>();
+			wheel_rear_dx_hinge.motor = rear_motor;
+			wheel_rear_dx_hinge.useMotor = true;
+			wheel_rear_dx.rigidbody.angularDrag = wheel_angular_drag_move;
+			Transform wheel_rear_sx = wheel_rear.FindChild("Wheel_Rear_Sx");
+			HingeJoint wheel_rear_sx_hinge = wheel_rear_sx.GetComponent<HingeJoint>();
+			wheel_rear_sx_hinge.motor = rear_motor;
+			wheel_rear_sx_hinge.useMotor = true;
+			wheel_rear_sx.rigidbody.angularDrag = wheel_angular_drag_move;
 			
 			Transform wheel_front = physBody.FindChild("Wheel_Front");
 			Transform wheel_front_dx = wheel_front.FindChild("Wheel_Front_Dx");
@@ -577,15 +577,15 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 			//default:	
 			physBody.rigidbody.drag = 0.1f;
 
-			Transform wheel_ear = physBody.FindChild("Wheel_Rear");
-			Transform wheel_ear_dx = wheel_ear.FindChild("Wheel_Rear_Dx");
-			HingeJoint wheel_ear_dx_hinge = wheel_ear_dx.GetComponent<HingeJoint>();
-			wheel_ear_dx_hinge.useMotor = false;
-			wheel_ear_dx.rigidbody.angularDrag = wheel_angular_drag_stop;
-			Transform wheel_ear_sx = wheel_ear.FindChild("Wheel_Rear_Sx");
-			HingeJoint wheel_ear_sx_hinge = wheel_ear_sx.GetComponent<HingeJoint>();
-			wheel_ear_sx_hinge.useMotor = false;
-			wheel_ear_sx.rigidbody.angularDrag = wheel_angular_drag_stop;
+			Transform wheel_rear = physBody.FindChild("Wheel_Rear");
+			Transform wheel_rear_dx = wheel_rear.FindChild("Wheel_Rear_Dx");
+			HingeJoint wheel_rear_dx_hinge = wheel_rear_dx.GetComponent<HingeJoint>();
+			wheel_rear_dx_hinge.useMotor = false;
+			wheel_rear_dx.rigidbody.angularDrag = wheel_angular_drag_stop;
+			Transform wheel_rear_sx = wheel_rear.FindChild("Wheel_Rear_Sx");
+			HingeJoint wheel_rear_sx_hinge = wheel_rear_sx.GetComponent<HingeJoint>();
+			wheel_rear_sx_hinge.useMotor = false;
+			wheel_rear_sx.rigidbody.angularDrag = wheel_angular_drag_stop;
 			
 			Transform wheel_front = physBody.FindChild("Wheel_Front");
 			Transform wheel_front_dx = wheel_front.FindChild("Wheel_Front_Dx");
@@ -611,15 +611,15 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 		//Just to stop:
 		physBody.rigidbody.drag = 1.1f;
 		
-		Transform wheel_ear = physBody.FindChild("Wheel_Rear");
-		Transform wheel_ear_dx = wheel_ear.FindChild("Wheel_Rear_Dx");
-		HingeJoint wheel_ear_dx_hinge = wheel_ear_dx.GetComponent<HingeJoint>();
-		wheel_ear_dx_hinge.useMotor = false;
-		wheel_ear_dx.rigidbody.angularDrag = wheel_angular_drag_stop;
-		Transform wheel_ear_sx = wheel_ear.FindChild("Wheel_Rear_Sx");
-		HingeJoint wheel_ear_sx_hinge = wheel_ear_sx.GetComponent<HingeJoint>();
-		wheel_ear_sx_hinge.useMotor = false;
-		wheel_ear_sx.rigidbody.angularDrag = wheel_angular_drag_stop;
+		Transform wheel_rear = physBody.FindChild("Wheel_Rear");
+		Transform wheel_rear_dx = wheel_rear.FindChild("Wheel_Rear_Dx");
+		HingeJoint wheel_rear_dx_hinge = wheel_rear_dx.GetComponent<HingeJoint>();
+		wheel_rear_dx_hinge.useMotor = false;
+		wheel_rear_dx.rigidbody.angularDrag = wheel_angular_drag_stop;
+		Transform wheel_rear_sx = wheel_rear.FindChild("Wheel_Rear_Sx");
+		HingeJoint wheel_rear_sx_hinge = wheel_rear_sx.GetComponent<HingeJoint>();
+		wheel_rear_sx_hinge.useMotor = false;
+		wheel_rear_sx.rigidbody.angularDrag = wheel_angular_drag_stop;
 		
 		Transform wheel_front = physBody.FindChild("Wheel_Front");
 		Transform wheel_front_dx = wheel_front.FindChild("Wheel_Front_Dx");

@@ -19,8 +19,8 @@ public class TanksView_BuyCoins_CS : MonoBehaviour {
 		// Any value below 2, including the 0 of an unset key, grants the bonus. Storing 2 blocks
 		// every later grant.
 		const int num_acc = 2;
-		int temp_coins_null = PlayerPrefs.GetInt("free_coins_got");
-		if(temp_coins_null < num_acc){
+		int free_coins_got = PlayerPrefs.GetInt("free_coins_got");
+		if(free_coins_got < num_acc){
 			PlayerPrefs.SetInt("free_coins_got", num_acc);
 			int temp_coins = PlayerPrefs.GetInt("coins");
 			temp_coins += freeCoins;
