@@ -213,14 +213,12 @@ public class Player_3D_3_CS : MonoBehaviour {
 		// All four wheels get the same mass.
 		wheelRear_dx.rigidbody.mass = wheel_mass;
 		Transform wheelRear_sx = wheelRear.FindChild ("Wheel_Rear_Sx");
-		HingeJoint wheelRear_sx_motor = wheelRear_sx.GetComponent<HingeJoint>();
 		wheelRear_sx.rigidbody.mass = wheel_mass;
 		
 		Transform wheelFront = physBody.FindChild ("Wheel_Front");
 		Transform wheelFront_dx = wheelFront.FindChild ("Wheel_Front_Dx");
 		wheelFront_dx.rigidbody.mass = wheel_mass;
 		Transform wheelFront_sx = wheelFront.FindChild ("Wheel_Front_Sx");
-		HingeJoint wheelFront_sx_motor = wheelFront_sx.GetComponent<HingeJoint>();
 		wheelFront_sx.rigidbody.mass = wheel_mass;
 	}
 	
@@ -255,9 +253,6 @@ public class Player_3D_3_CS : MonoBehaviour {
 		{
 			if (health_pre_death_up)
 			{
-				//da paso a una variable 0 - 1.
-				float health_ratio = health / start_healt;
-				
 				// Below 80% health the green and blue channels pulse between the health ratio and
 				// 1, changing by 2 per second. For example, at 40 of 100 health they swing between
 				// 0.4 and 1.0, and each half-swing takes 0.3 s.

@@ -278,14 +278,12 @@ public class Player_3D_3_CS_copy : MonoBehaviour {
 		Transform wheel_rear_dx = wheel_rear.FindChild("Wheel_Rear_Dx");
 		wheel_rear_dx.rigidbody.mass = wheel_mass;
 		Transform wheel_rear_sx = wheel_rear.FindChild("Wheel_Rear_Sx");
-		HingeJoint wheel_rear_sx_hinge = wheel_rear_sx.GetComponent<HingeJoint>();
 		wheel_rear_sx.rigidbody.mass = wheel_mass;
 		
 		Transform wheel_front = physBody.FindChild("Wheel_Front");
 		Transform wheel_front_dx = wheel_front.FindChild("Wheel_Front_Dx");
 		wheel_front_dx.rigidbody.mass = wheel_mass;
 		Transform wheel_front_sx = wheel_front.FindChild("Wheel_Front_Sx");
-		HingeJoint wheel_front_sx_hinge = wheel_front_sx.GetComponent<HingeJoint>();
 		wheel_front_sx.rigidbody.mass = wheel_mass;
 		
 	}
