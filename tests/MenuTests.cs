@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J1 Splash
+// Splash
 public class SplashTests
 {
 	static void PutExpansionFile()
@@ -52,7 +52,7 @@ public class SplashTests
 	}
 }
 
-// J2 - J5 navigation buttons
+// Navigation buttons
 public class NavigationTests
 {
 	[Theory]
@@ -86,7 +86,7 @@ public class NavigationTests
 	}
 }
 
-// J6 tank cards, J7 coins label, J8 free coins
+// Tank cards, coins label, free coins
 public class TankMenuTests
 {
 	static TankMenu_Tank_CS Card(string name, int number, int price, bool locked)
@@ -238,7 +238,7 @@ public class TankMenuTests
 	}
 }
 
-// J9 cross-promotion, J10 social, J11 analytics
+// Cross-promotion, social, analytics
 public class PromotionTests
 {
 	const string Store = "OpenURL https://play.google.com/store/apps/details?id=com.nortarenmeldevo.planetzoomescape";
@@ -313,7 +313,7 @@ public class PromotionTests
 	}
 }
 
-// J12 intro comic
+// Intro comic
 public class StripTests
 {
 	static Strip_CS Strips()
@@ -380,7 +380,7 @@ public class StripTests
 	}
 }
 
-// J13 music
+// Music
 public class MusicTests
 {
 	static void Load(string level)
@@ -428,7 +428,7 @@ public class MusicTests
 	}
 }
 
-// J14 scene switch GUI, J15 audio demo
+// Scene switch GUI, audio demo
 public class DemoTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// J16 tank spawn
+// Tank spawn
 public class SpawnTests
 {
 	[Fact]
@@ -35,7 +35,7 @@ public class SpawnTests
 	}
 }
 
-// J17 Player_3D_3_CS
+// Player_3D_3_CS
 public class TankDriveTests
 {
 	static HingeJoint Wheel(string path) { return Tank.Part("Body/" + path).GetComponent<HingeJoint>(); }
@@ -213,7 +213,7 @@ public class TankDriveTests
 	}
 }
 
-// J18 Player_3D_CS, J19 Player_3D_2_CS, J20 Player_3D_3_CS_copy
+// Player_3D_CS, Player_3D_2_CS, Player_3D_3_CS_copy
 public class TankHeartsTests
 {
 	public static TheoryData<Type> HeartTanks = new TheoryData<Type> { typeof(Player_3D_CS), typeof(Player_3D_2_CS), typeof(Player_3D_3_CS_copy) };
@@ -379,7 +379,7 @@ public class TankHeartsTests
 	}
 }
 
-// J21 plain buttons, J22 reload buttons
+// Plain buttons, reload buttons
 public class ButtonTests
 {
 	[Theory]

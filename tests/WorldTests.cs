@@ -24,7 +24,7 @@ static class World
 	public static Explosion_CS LastExplosion() { return Scene.Find("Explosion(Clone)").GetComponent<Explosion_CS>(); }
 }
 
-// J23 exploding bullets and Explosion_CS
+// Exploding bullets and Explosion_CS
 public class ExplodingBulletTests
 {
 	[Fact]
@@ -108,7 +108,7 @@ public class ExplodingBulletTests
 	}
 }
 
-// J24 gravity bullets
+// Gravity bullets
 public class GravityBulletTests
 {
 	[Theory]
@@ -146,7 +146,7 @@ public class GravityBulletTests
 	}
 }
 
-// J25 turrets
+// Turrets
 public class TurretTests
 {
 	static GameObject Turret(Type script, string cannon)
@@ -229,7 +229,7 @@ public class TurretTests
 	}
 }
 
-// J26 destructibles
+// Destructibles
 public class DestructibleTests
 {
 	static T Stuff<T>(string name) where T : Component
@@ -359,7 +359,7 @@ public class DestructibleTests
 	}
 }
 
-// J27 pickups
+// Pickups
 public class PickupTests
 {
 	static void Counter()
@@ -476,7 +476,7 @@ public class PickupTests
 	}
 }
 
-// J28 hazards
+// Hazards
 public class HazardTests
 {
 	[Fact]
@@ -537,7 +537,7 @@ public class HazardTests
 	}
 }
 
-// J29 level helpers, J30 Test_Server
+// Level helpers
 public class HelperTests
 {
 	[Fact]
